@@ -146,9 +146,9 @@ namespace JalvoTra.SDK
                 return false;
             }
 
-            // The context must also implement IPluginCapabilityProvider. Otherwise this cast
-            // throws InvalidCastException instead of returning false.
-            return ((IPluginCapabilityProvider)context).TryGetCapability<TCapability>(out capability);
+            // A context that does not implement IPluginCapabilityProvider (an older host) provides
+            // no capability, so this returns false.
+            return context is IPluginCapabilityProvider provider && provider.TryGetCapability<TCapability>(out capability);
         }
 
         /// <summary>
@@ -191,7 +191,7 @@ namespace JalvoTra.SDK
                 _context.Theme.LanguageChanged -= OnContextLanguageChanged;
 
                 // 自动清理已登记但未释放的生命周期资源
-                if (((IPluginCapabilityProvider)_context).TryGetCapability<IPluginLifecycleManager>(out var lifecycleManager) && lifecycleManager != null)
+                if (TryGetCapability<IPluginLifecycleManager>(out var lifecycleManager) && lifecycleManager != null)
                 {
                     // This releases what was registered through TrackDisposable, TrackCancellation
                     // and TrackWindow that the plugin did not release itself.
