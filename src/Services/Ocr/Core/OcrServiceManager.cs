@@ -281,8 +281,8 @@ namespace JalvoTra.SDK.Services.Ocr.Core
             // false can still populate itself lazily.
             AutoRegisterEnginesIfNeeded();
 
-            // The default engine is returned even when it reports unavailable. Only when there is
-            // no default does availability pick the engine.
+            // The default engine is used while it reports available; otherwise the first available
+            // engine is.
             var engine = GetDefaultOrFirstAvailableEngine();
             if (engine == null)
             {
@@ -391,7 +391,7 @@ namespace JalvoTra.SDK.Services.Ocr.Core
         {
             lock (_lock)
             {
-                if (_defaultEngineName != null && _engines.TryGetValue(_defaultEngineName, out var defaultEngine))
+                if (_defaultEngineName != null && _engines.TryGetValue(_defaultEngineName, out var defaultEngine) && defaultEngine.IsAvailable())
                 {
                     return defaultEngine;
                 }
