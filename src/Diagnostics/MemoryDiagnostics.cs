@@ -29,6 +29,7 @@ public static class MemoryDiagnostics
     public static void LogMemorySnapshot(string label)
     {
         var usage = GetCurrentUsage();
+        Trace.WriteLine($"[MemoryDiagnostics] {label}: {usage}");
     }
 
     /// <summary>
@@ -36,9 +37,10 @@ public static class MemoryDiagnostics
     /// </summary>
     public static void LogMemoryDiff(MemoryUsage before, MemoryUsage after, string operationName)
     {
-        _ = after.WorkingSetMB - before.WorkingSetMB;
-        _ = after.PrivateBytesMB - before.PrivateBytesMB;
-        _ = after.ManagedMemoryMB - before.ManagedMemoryMB;
+        var workingSetDiff = after.WorkingSetMB - before.WorkingSetMB;
+        var privateDiff = after.PrivateBytesMB - before.PrivateBytesMB;
+        var managedDiff = after.ManagedMemoryMB - before.ManagedMemoryMB;
+        Trace.WriteLine($"[MemoryDiagnostics] {operationName}: Working Set {FormatDiff(workingSetDiff)} MB, Private {FormatDiff(privateDiff)} MB, Managed {FormatDiff(managedDiff)} MB");
     }
 
     /// <summary>
@@ -78,7 +80,8 @@ public static class MemoryDiagnostics
 
         var after = GetCurrentUsage();
 
-        _ = after.ManagedMemoryMB - before.ManagedMemoryMB;
+        var freed = before.ManagedMemoryMB - after.ManagedMemoryMB;
+        Trace.WriteLine($"[MemoryDiagnostics] GC 释放托管内存: {freed:F2} MB");
     }
 }
 

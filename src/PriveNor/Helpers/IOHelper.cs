@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
@@ -148,15 +149,17 @@ namespace PriveNor.Helpers
         }
 
         /// <summary>
-        /// Called before each delay with the one-based number of the attempt that follows; the body
-        /// is empty, so nothing is recorded.
+        /// Called before each delay with the one-based number of the attempt that follows; the line
+        /// goes through Trace, so a host's listener receives it in any build.
         /// </summary>
         private static void WriteRetry(IOException exception, string context, int nextAttempt)
         {
+            Trace.WriteLine($"[IOHelper] {context} 操作失败，即将进行第 {nextAttempt} 次尝试: {exception.Message}");
         }
 
         private static void WriteFailure(IOException exception, string context, int maxRetries)
         {
+            Trace.WriteLine($"[IOHelper] {context} 已尝试 {maxRetries} 次，仍然失败: {exception.Message}");
         }
     }
 }
