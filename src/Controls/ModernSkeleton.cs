@@ -30,9 +30,8 @@ namespace JalvoTra.SDK.Controls
                 new PropertyMetadata(true));
 
         /// <summary>
-        /// Pointing the default style key at this type makes WPF look up a theme style keyed by
-        /// ModernSkeleton; without such a style in the theme dictionary the control renders with no
-        /// template.
+        /// Pointing the default style key at this type makes WPF look up the theme style keyed by
+        /// ModernSkeleton, which Themes/Generic.xaml provides.
         /// </summary>
         static ModernSkeleton()
         {
