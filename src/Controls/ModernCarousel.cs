@@ -116,14 +116,21 @@ namespace JalvoTra.SDK.Controls
 
         private void ModernCarousel_Loaded(object sender, RoutedEventArgs e)
         {
+            // Unloaded detached the buttons; a carousel loaded again without a new template wires
+            // them here.
+            if (_previousButton is null && _nextButton is null && Template is not null)
+            {
+                OnApplyTemplate();
+            }
+
             UpdateTimer();
         }
 
         private void ModernCarousel_Unloaded(object sender, RoutedEventArgs e)
         {
             _autoPlayTimer.Stop();
-            // Handlers are removed on unload, so a reloaded carousel with no template reapplied
-            // loses its button wiring until OnApplyTemplate runs again.
+            // Handlers are removed on unload, and Loaded wires them again when no new template
+            // is applied.
             DetachTemplateHandlers();
         }
 

@@ -59,7 +59,7 @@ namespace JalvoTra.SDK.Controls
                 new PropertyMetadata(0, OnInternalPropertyChanged, CoerceSecond));
 
         /// <summary>
-        /// This pattern drives both display and the last parsing attempt; an invalid pattern falls
+        /// This pattern drives both display and the first parsing attempt; an invalid pattern falls
         /// back to yyyy/MM/dd HH:mm:ss when formatting.
         /// </summary>
         public static readonly DependencyProperty DateTimeFormatProperty =
@@ -221,8 +221,8 @@ namespace JalvoTra.SDK.Controls
         /// </summary>
         private static void OnSelectedDateTimeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            // The flag is set while the control writes SelectedDateTime itself; skipping here
-            // stops the internal parts from being rewritten from a value they just produced.
+            // The flag is set only while this handler syncs the parts and raises the event, so a
+            // value written by a handler of that event is stored but not synced again.
             if (d is not ModernDateTimePicker picker || picker._isUpdating)
                 return;
                 
@@ -413,23 +413,15 @@ namespace JalvoTra.SDK.Controls
         
         private void UpdateSelectedDateTimeFromInternal()
         {
-            // The flag blocks the change handler, so no SelectedDateTimeChanged event is raised
-            // for values committed through this path.
-            _isUpdating = true;
-            try
-            {
-                // The clamped parts always form a valid time, so this constructor only fails on an
-                // invalid date value.
-                var dateTime = new DateTime(
-                    InternalDate.Year, InternalDate.Month, InternalDate.Day,
-                    InternalHour, InternalMinute, InternalSecond);
-                    
-                SelectedDateTime = dateTime;
-            }
-            finally
-            {
-                _isUpdating = false;
-            }
+            // Assigning goes through OnSelectedDateTimeChanged, which refreshes the text and raises
+            // SelectedDateTimeChanged; the parts it writes back already hold these values.
+            // The clamped parts always form a valid time, so this constructor only fails on an
+            // invalid date value.
+            var dateTime = new DateTime(
+                InternalDate.Year, InternalDate.Month, InternalDate.Day,
+                InternalHour, InternalMinute, InternalSecond);
+                
+            SelectedDateTime = dateTime;
         }
         
         /// <summary>
@@ -537,6 +529,12 @@ namespace JalvoTra.SDK.Controls
             // failing one.
             dateTime = DateTime.MinValue;
             
+            // 0. 先按当前显示格式解析(可能是自定义格式)，控件自己显示的文本按原样读回
+            if (!string.IsNullOrEmpty(DateTimeFormat) && 
+                DateTime.TryParseExact(input, DateTimeFormat, 
+                    CultureInfo.CurrentCulture, DateTimeStyles.None, out dateTime))
+                return true;
+            
             // 1. 尝试标准格式：yyyy/MM/dd HH:mm:ss
             if (DateTime.TryParseExact(input, "yyyy/MM/dd HH:mm:ss", 
                     CultureInfo.CurrentCulture, DateTimeStyles.None, out dateTime))
@@ -572,15 +570,9 @@ namespace JalvoTra.SDK.Controls
                     DateTimeStyles.None, out dateTime))
                 return true;
             
-            // 8. 尝试根据当前命名格式解析(可能是自定义格式)
-            if (!string.IsNullOrEmpty(DateTimeFormat) && 
-                DateTime.TryParseExact(input, DateTimeFormat, 
-                    CultureInfo.CurrentCulture, DateTimeStyles.None, out dateTime))
-                return true;
-            
-            // The order matters: exact patterns come before the culture-wide TryParse, so an input
-            // like 03/04/2024 10:00 is read month-first by pattern 6 before culture rules apply,
-            // and the custom DateTimeFormat is only tried when all others fail.
+            // The order matters: the display format comes first, so text the control wrote itself,
+            // such as a day-first date, reads back unchanged; other input like 03/04/2024 10:00 is
+            // read month-first by pattern 6 before culture-wide rules apply.
             return false;
         }
     }

@@ -12,7 +12,7 @@ namespace JalvoTra.SDK.Controls
     {
         /// <summary>
         /// Template parts are resolved in OnApplyTemplate; until then every animation method
-        /// returns early, so setting IsOpen before the template applies changes no visibility.
+        /// returns early, and OnApplyTemplate then brings the parts in line with IsOpen.
         /// </summary>
         private FrameworkElement? _rootGrid;
         private FrameworkElement? _drawerPanel;
@@ -48,6 +48,7 @@ namespace JalvoTra.SDK.Controls
 
         public ModernDrawer()
         {
+            Loaded += ModernDrawer_Loaded;
             Unloaded += ModernDrawer_Unloaded;
         }
 
@@ -61,8 +62,8 @@ namespace JalvoTra.SDK.Controls
 
         private void HandleIsOpenChanged(bool isOpen)
         {
-            // _mask is nulled by DetachTemplateHandlers on Unloaded, so after unload toggling
-            // IsOpen does nothing until a template is applied again.
+            // _mask is nulled by DetachTemplateHandlers on Unloaded, so while unloaded toggling
+            // IsOpen does nothing until Loaded resolves the parts again.
             if (_rootGrid == null || _drawerPanel == null || _mask == null)
             {
                 return;
@@ -219,6 +220,27 @@ namespace JalvoTra.SDK.Controls
             if (_closeButton != null)
             {
                 _closeButton.Click += CloseButton_Click;
+            }
+
+            // IsOpen may have changed before the template applied or while the drawer was
+            // unloaded; an open drawer is shown, a closed one collapsed without animation.
+            if (IsOpen)
+            {
+                HandleIsOpenChanged(true);
+            }
+            else if (_rootGrid != null)
+            {
+                _rootGrid.Visibility = Visibility.Collapsed;
+            }
+        }
+
+        private void ModernDrawer_Loaded(object sender, RoutedEventArgs e)
+        {
+            // Unloaded detached the parts; a drawer loaded again without a new template
+            // resolves and wires them here.
+            if (_mask == null && Template != null)
+            {
+                OnApplyTemplate();
             }
         }
 

@@ -372,6 +372,8 @@ namespace JalvoTra.SDK.Services.Ocr.Core
                         return result;
                     }
                 }
+                // The caller's cancellation ends the fallback; other failures move on to the next engine.
+                catch (OperationCanceledException) when (cancellationToken.IsCancellationRequested) { throw; }
                 catch { /* 忽略并尝试下一个引擎 */ }
             }
 
