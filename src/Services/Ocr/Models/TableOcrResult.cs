@@ -22,17 +22,17 @@ namespace JalvoTra.SDK.Services.Ocr.Models
                 {
                     return 0;
                 }
-                int num = 0;
-                int num2 = 0;
-                while ((num2 = HtmlContent.IndexOf("<tr>", num2, StringComparison.OrdinalIgnoreCase)) != -1)
+                int rowCount = 0;
+                int searchIndex = 0;
+                while ((searchIndex = HtmlContent.IndexOf("<tr>", searchIndex, StringComparison.OrdinalIgnoreCase)) != -1)
                 {
-                    num++;
+                    rowCount++;
                     // Skip past the matched "<tr>" (4 chars) so the next search starts after it.
                     // Only bare "<tr>" counts, so a row tag with attributes such as "<tr class=x>"
                     // is not counted.
-                    num2 += 4;
+                    searchIndex += 4;
                 }
-                return num;
+                return rowCount;
             }
         }
 
@@ -44,29 +44,29 @@ namespace JalvoTra.SDK.Services.Ocr.Models
                 {
                     return 0;
                 }
-                int num = HtmlContent.IndexOf("<tr>", StringComparison.OrdinalIgnoreCase);
-                if (num == -1)
+                int rowStart = HtmlContent.IndexOf("<tr>", StringComparison.OrdinalIgnoreCase);
+                if (rowStart == -1)
                 {
                     return 0;
                 }
                 // Search from the first "<tr>" so the slice covers only the first row; columns are
                 // taken from that row alone.
-                int num2 = HtmlContent.IndexOf("</tr>", num, StringComparison.OrdinalIgnoreCase);
-                if (num2 == -1)
+                int rowEnd = HtmlContent.IndexOf("</tr>", rowStart, StringComparison.OrdinalIgnoreCase);
+                if (rowEnd == -1)
                 {
                     return 0;
                 }
-                string text = HtmlContent.Substring(num, num2 - num);
-                int num3 = 0;
-                int num4 = 0;
+                string firstRow = HtmlContent.Substring(rowStart, rowEnd - rowStart);
+                int columnCount = 0;
+                int searchIndex = 0;
                 // Matching "<td" without a closing bracket also counts cells with attributes, e.g.
                 // "<td colspan=2>" counts as one column, not two.
-                while ((num4 = text.IndexOf("<td", num4, StringComparison.OrdinalIgnoreCase)) != -1)
+                while ((searchIndex = firstRow.IndexOf("<td", searchIndex, StringComparison.OrdinalIgnoreCase)) != -1)
                 {
-                    num3++;
-                    num4 += 3;
+                    columnCount++;
+                    searchIndex += 3;
                 }
-                return num3;
+                return columnCount;
             }
         }
 
@@ -113,16 +113,16 @@ namespace JalvoTra.SDK.Services.Ocr.Models
             {
                 return string.Empty;
             }
-            string text = "<style>\r\ntable {\r\n    border-collapse: collapse;\r\n    border-spacing: 0;\r\n    width: 100%;\r\n}\r\ntd, th {\r\n    border: 1px solid #333;\r\n    padding: 8px;\r\n    text-align: left;\r\n}\r\nth {\r\n    background-color: #f2f2f2;\r\n    font-weight: bold;\r\n}\r\n</style>";
+            string styleBlock = "<style>\r\ntable {\r\n    border-collapse: collapse;\r\n    border-spacing: 0;\r\n    width: 100%;\r\n}\r\ntd, th {\r\n    border: 1px solid #333;\r\n    padding: 8px;\r\n    text-align: left;\r\n}\r\nth {\r\n    background-color: #f2f2f2;\r\n    font-weight: bold;\r\n}\r\n</style>";
             // If the content is already a full document, the style block is injected right after
             // every "<html>" match instead of wrapping it again.
             if (HtmlContent.Contains("<html>", StringComparison.OrdinalIgnoreCase))
             {
-                return HtmlContent.Replace("<html>", "<html>" + text, StringComparison.OrdinalIgnoreCase);
+                return HtmlContent.Replace("<html>", "<html>" + styleBlock, StringComparison.OrdinalIgnoreCase);
             }
             // A bare table fragment is wrapped in a minimal page with the style block ahead of the
             // body.
-            return "<html>" + text + "<body>" + HtmlContent + "</body></html>";
+            return "<html>" + styleBlock + "<body>" + HtmlContent + "</body></html>";
         }
 
         public override string ToString()
