@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
@@ -261,7 +262,7 @@ namespace JalvoTra.SDK
             string subTitle = null,
             ImageSource icon = null,
             Action primaryAction = null,
-            System.Collections.Generic.List<ContextAction> contextActions = null,
+            List<ContextAction> contextActions = null,
             int score = 0)
         {
             return new ResultItem
@@ -270,7 +271,7 @@ namespace JalvoTra.SDK
                 SubTitle = subTitle,
                 Icon = icon ?? Icon,
                 PrimaryAction = primaryAction,
-                ContextActions = contextActions ?? new System.Collections.Generic.List<ContextAction>(),
+                ContextActions = contextActions ?? new List<ContextAction>(),
                 Score = score
             };
         }
@@ -388,14 +389,14 @@ namespace JalvoTra.SDK
             string fileName = $"Strings.{lang}.xaml";
             // For example, language en-US with the default directory gives
             // <PluginDirectory>\Resources\Strings.en-US.xaml.
-            string fullPath = System.IO.Path.Combine(Context.PluginDirectory, directory, fileName);
+            string fullPath = Path.Combine(Context.PluginDirectory, directory, fileName);
             
             // 降级逻辑：如果当前语言资源不存在，尝试加载默认资源 (zh-CN)
             if (!File.Exists(fullPath))
             {
                  // If the zh-CN file is also missing, nothing is loaded and any earlier plugin
                  // dictionary stays merged unchanged.
-                 fullPath = System.IO.Path.Combine(Context.PluginDirectory, directory, "Strings.zh-CN.xaml");
+                 fullPath = Path.Combine(Context.PluginDirectory, directory, "Strings.zh-CN.xaml");
             }
 
             if (File.Exists(fullPath))

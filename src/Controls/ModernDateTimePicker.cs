@@ -438,7 +438,7 @@ namespace JalvoTra.SDK.Controls
                 {
                     // A format pattern the formatter rejects throws; the catch keeps the text box
                     // usable with the fixed pattern.
-                    _inputTextBox.Text = SelectedDateTime.Value.ToString(DateTimeFormat, System.Globalization.CultureInfo.CurrentCulture);
+                    _inputTextBox.Text = SelectedDateTime.Value.ToString(DateTimeFormat, CultureInfo.CurrentCulture);
                 }
                 catch
                 {
@@ -468,7 +468,7 @@ namespace JalvoTra.SDK.Controls
                     InternalDate.Year, InternalDate.Month, InternalDate.Day,
                     InternalHour, InternalMinute, InternalSecond);
                     
-                _inputTextBox.Text = dateTime.ToString(DateTimeFormat, System.Globalization.CultureInfo.CurrentCulture);
+                _inputTextBox.Text = dateTime.ToString(DateTimeFormat, CultureInfo.CurrentCulture);
             }
             catch
             {

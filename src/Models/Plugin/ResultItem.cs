@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Media;
 
 namespace JalvoTra.SDK.Models.Plugin
@@ -21,7 +22,7 @@ namespace JalvoTra.SDK.Models.Plugin
         // 扩展属性
         public PreviewType PreviewType { get; set; }
         public object PreviewContent { get; set; }
-        public System.Collections.Generic.List<ContextAction> ContextActions { get; set; } = new System.Collections.Generic.List<ContextAction>();
+        public List<ContextAction> ContextActions { get; set; } = new List<ContextAction>();
         public Action PrimaryAction { get; set; }
 
         // 行为契约属性

@@ -3,6 +3,7 @@ using JalvoTra.SDK.Services.Ocr.Abstractions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace JalvoTra.SDK.Services.Ocr.Core
@@ -231,7 +232,7 @@ namespace JalvoTra.SDK.Services.Ocr.Core
         /// </summary>
         /// <param name="cancellationToken">取消令牌。</param>
         public Task InitializeAsync(
-            System.Threading.CancellationToken cancellationToken = default)
+            CancellationToken cancellationToken = default)
         {
             return InitializeAllAsync(onlyDefault: true, cancellationToken);
         }
@@ -243,7 +244,7 @@ namespace JalvoTra.SDK.Services.Ocr.Core
         /// <param name="cancellationToken">取消令牌。</param>
         public async Task InitializeAllAsync(
             bool onlyDefault = true,
-            System.Threading.CancellationToken cancellationToken = default)
+            CancellationToken cancellationToken = default)
         {
             List<IOcrService> enginesToInit;
 
@@ -275,7 +276,7 @@ namespace JalvoTra.SDK.Services.Ocr.Core
         public async Task<OcrResult> RecognizeAsync(
             OcrImageInput image,
             OcrConfiguration configuration = null,
-            System.Threading.CancellationToken cancellationToken = default)
+            CancellationToken cancellationToken = default)
         {
             // Every public operation calls this first so a manager built with autoRegisterEngines
             // false can still populate itself lazily.
@@ -315,7 +316,7 @@ namespace JalvoTra.SDK.Services.Ocr.Core
         /// </summary>
         Task<OcrResult> IOcrService.RecognizeAsync(
             OcrImageInput image,
-            System.Threading.CancellationToken cancellationToken)
+            CancellationToken cancellationToken)
         {
             return RecognizeAsync(image, OcrConfiguration.Standard(), cancellationToken);
         }
@@ -323,7 +324,7 @@ namespace JalvoTra.SDK.Services.Ocr.Core
         Task<OcrResult> IOcrService.RecognizeAsync(
             OcrImageInput image,
             OcrConfiguration configuration,
-            System.Threading.CancellationToken cancellationToken)
+            CancellationToken cancellationToken)
         {
             return RecognizeAsync(image, configuration, cancellationToken);
         }
@@ -342,7 +343,7 @@ namespace JalvoTra.SDK.Services.Ocr.Core
             OcrConfiguration configuration,
             string failedEngineName,
             string originalErrorMessage,
-            System.Threading.CancellationToken cancellationToken)
+            CancellationToken cancellationToken)
         {
             List<IOcrService> fallbackEngines;
 
