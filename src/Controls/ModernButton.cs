@@ -184,7 +184,7 @@ namespace JalvoTra.SDK.Controls
         /// </summary>
         public static readonly DependencyProperty CornerRadiusProperty =
             DependencyProperty.Register(nameof(CornerRadius), typeof(CornerRadius), typeof(ModernButton),
-                new PropertyMetadata(new CornerRadius(5d)));
+                new PropertyMetadata(new CornerRadius(StyleHelper.ButtonCornerRadius)));
 
         /// <summary>
         /// 按钮形状属性
@@ -203,7 +203,7 @@ namespace JalvoTra.SDK.Controls
         /// 图标大小属性
         /// </summary>
         public static readonly DependencyProperty IconSizeProperty =
-            IconProperties.RegisterIconSizeProperty(typeof(ModernButton), 14d);
+            IconProperties.RegisterIconSizeProperty(typeof(ModernButton), StyleHelper.IconSize);
 
         /// <summary>
         /// 图标放置位置属性
